@@ -211,6 +211,16 @@ public class GameManager : MonoBehaviour
             return;
         }
 
+        if (!GameStartedOrInIntro)
+        {
+            if (Time.time - mEndGameTime >= 1f)
+            {
+                notifyGameOver();
+                StateMachine.instance.requestState("GameOver");
+            }
+            return;
+        }
+
         DistanceTraveled += mHero._RigidBody.velocity.x * Time.deltaTime;
         updateDifficulty();
     }

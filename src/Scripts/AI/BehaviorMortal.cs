@@ -48,7 +48,21 @@ public class BehaviorMortal : MonoBehaviour
             }
         }
 
+        if (GameManager.instance.mHero == mMovable)
+        {
+            GameManager.instance.notifyHeroDied();
+        }
+
         ObjectPool.instance.PoolObject(this.gameObject, true);
+    }
+
+    void OnCollisionEnter2D(Collision2D collision)
+    {
+        Movable collidingMovable = collision.gameObject.GetComponent< Movable >();
+        if (collidingMovable != null && (mCollideFilterMask & collidingMovable.mType) != 0)
+        {
+            handleAttacked(collidingMovable);
+        }
     }
 
     /// <summary>

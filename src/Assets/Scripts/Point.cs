@@ -1,0 +1,31 @@
+public struct Point
+{
+	public int x;
+	public int y;
+
+	public Point(int x, int y)
+	{
+		this.x = x;
+		this.y = y;
+	}
+
+	public static bool operator ==(Point a, Point b)
+	{
+		return a.x == b.x && a.y == b.y;
+	}
+
+	public static bool operator !=(Point a, Point b)
+	{
+		return !(a == b);
+	}
+
+	public override bool Equals(object obj)
+	{
+		return obj is Point && (Point)obj == this;
+	}
+
+	public override int GetHashCode()
+	{
+		return y * 3 + x;
+	}
+}

@@ -1,0 +1,4 @@
+public static class PrefabState
+{
+	public const uint POSE = (uint)PrefabHelper.CopyMode.TRANSFORM;
+}

@@ -1,0 +1,64 @@
+// Stand-in for Unity's UnityEngine: Renderer, MeshRenderer, ParticleSystemRenderer (nothing is drawn; bounds only)
+namespace UnityEngine
+{
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public bool useLightProbes;
+
+        [SerializeField]
+        Bounds mLocalBounds;
+
+        public Bounds localBounds
+        {
+            get { return mLocalBounds; }
+            set { mLocalBounds = value; }
+        }
+
+        public Bounds bounds
+        {
+            get
+            {
+                Transform t = transform;
+                Vector3 c = mLocalBounds.center;
+                Vector3 e = mLocalBounds.extents;
+                Bounds b = new Bounds(t.TransformPoint(c - e), Vector3.zero);
+                for (int i = 1; i < 8; ++i)
+                {
+                    Vector3 corner = new Vector3(
+                        (i & 1) != 0 ? c.x + e.x : c.x - e.x,
+                        (i & 2) != 0 ? c.y + e.y : c.y - e.y,
+                        (i & 4) != 0 ? c.z + e.z : c.z - e.z);
+                    b.Encapsulate(t.TransformPoint(corner));
+                }
+                return b;
+            }
+        }
+
+        public bool isVisible
+        {
+            get
+            {
+                if (!enabled || !gameObject.activeInHierarchy)
+                    return false;
+                Bounds b = bounds;
+                foreach (Camera cam in Camera.allCameras)
+                {
+                    Vector3 lo = cam.WorldToViewportPoint(b.min);
+                    Vector3 hi = cam.WorldToViewportPoint(b.max);
+                    if (hi.x >= 0f && lo.x <= 1f && hi.y >= 0f && lo.y <= 1f)
+                        return true;
+                }
+                return false;
+            }
+        }
+    }
+
+    public class MeshRenderer : Renderer
+    {
+    }
+
+    public class ParticleSystemRenderer : Renderer
+    {
+    }
+}
