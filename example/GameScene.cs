@@ -16,7 +16,7 @@ public class GameScene
 		("hero_start", 1.5f, 1.5f), ("hero_idle", 1.5f, 1.5f), ("hero_run1", 1.5f, 1.5f), ("hero_run2", 1.5f, 1.5f),
 		("hero_drop", 1.5f, 1.5f), ("hero_land", 1.5f, 1.5f), ("hero_piece", 0.5f, 0.5f), ("enemy", 1.5f, 1.5f),
 		("crate", 1.5f, 1.5f), ("crate_piece", 0.5f, 0.5f), ("crate_burst", 2f, 2f), ("meteor", 1f, 1f),
-		("platform_8", 8f, 2f), ("platform_16", 16f, 2f), ("platform_20", 20f, 2f), ("platform_24", 24f, 2f), ("platform_40", 40f, 2f),
+		("platform_8", 8f, 2f), ("platform_16", 16f, 2f), ("platform_20", 20f, 2f), ("platform_24", 24f, 2f),
 		("symbol_box", 5f, 5f), ("symbol_dot", 0.4f, 0.4f), ("symbol_line", 1f / 64f, 0.1f), ("background", 20f, 20f),
 	};
 
@@ -49,26 +49,27 @@ public class GameScene
 		("Ground8", 8, null),
 		("Ground16", 16, null),
 		("SymbolGround16", 16, new[] { (0f, 7f, 1, 3, true) }),
-		("HardGround20", 20, new[] { (-4f, 7f, 1, 3, true), (4f, 7f, 2, 3, false) }),
+		("DoubleGround20", 20, new[] { (-5f, 7f, 1, 3, true), (5f, 7f, 1, 3, true) }),
+		("HardGround20", 20, new[] { (-5f, 7f, 1, 3, true), (5f, 7f, 2, 3, false) }),
 	};
 
 	// sequences: name, level (-1: start or bonus), end anchor, pieces (prefab, position from the start anchor)
 	static readonly (string name, int level, float endX, float endY, (string prefab, float x, float y)[] pieces)[] Sequences = {
 		("StartSequence", -1, 24, 0, new[] { ("StartPlatform", 12f, -1f), ("HeroSpawner", 4f, 5f) }),
-		("BonusSequence", -1, 40, 0, new[] { ("BonusPlatform", 20f, -1f) }),
-		("Flat", 0, 16, 0, new[] { ("Ground16", 8f, -1f), ("Trigger", 10f, 1.5f) }),
-		("Crates", 0, 16, 0, new[] { ("Ground16", 8f, -1f), ("Crates", 8f, 4.5f) }),
-		("Symbol", 0, 16, 0, new[] { ("SymbolGround16", 8f, -1f) }),
-		("StepDown", 0, 24, -2, new[] { ("Ground8", 4f, -1f), ("Ground16", 16f, -3f) }),
-		("Enemy", 1, 16, 0, new[] { ("Ground16", 8f, -1f), ("Enemy", 12f, 0.8f) }),
-		("HardSymbols", 1, 20, 0, new[] { ("HardGround20", 10f, -1f), ("Crates", 10f, 4.5f) }),
-		("HardEnemy", 2, 20, 0, new[] { ("HardGround20", 10f, -1f), ("Enemy", 16f, 0.8f) }),
-		("Crowd", 2, 16, 0, new[] { ("Ground16", 8f, -1f), ("Crates", 6f, 4.5f), ("Enemy", 13f, 0.8f) }),
+		("BonusSequence", -1, 24, 0, new[] { ("BonusPlatform", 12f, -1f) }),
+		("FlatRun", 0, 16, 0, new[] { ("Ground16", 8f, -1f), ("Trigger", 10f, 1.5f), ("Crates", 8f, 2.8f) }),
+		("CrateRun", 0, 16, 0, new[] { ("SymbolGround16", 8f, -1f), ("Crates", 8f, 2.8f) }),
+		("SymbolRun", 0, 20, 0, new[] { ("DoubleGround20", 10f, -1f), ("Crates", 10f, 2.8f) }),
+		("StepDownRun", 0, 24, -2, new[] { ("Ground8", 4f, -1f), ("SymbolGround16", 16f, -3f) }),
+		("EnemyRun", 1, 16, 0, new[] { ("Ground16", 8f, -1f), ("Enemy", 12f, 0.8f) }),
+		("HardSymbolRun", 1, 20, 0, new[] { ("HardGround20", 10f, -1f), ("Crates", 10f, 2.8f), ("Enemy", 17f, 0.8f) }),
+		("HardEnemyRun", 2, 20, 0, new[] { ("HardGround20", 10f, -1f), ("Enemy", 16f, 0.8f) }),
+		("CrowdRun", 2, 16, 0, new[] { ("Ground16", 8f, -1f), ("Crates", 6f, 2.8f), ("Enemy", 13f, 0.8f) }),
 	};
 
 	// sprite, minimum score, shines; best first, as Medal.show takes the first one reached
 	static readonly (string sprite, int min, bool shines)[] Medals = {
-		("medal_gold", 8, true), ("medal_silver", 5, false), ("medal_bronze", 3, false),
+		("medal_gold", 5, true), ("medal_silver", 3, false), ("medal_bronze", 1, false),
 	};
 
 	// prefabs kept in the pool from the start; only those first used after the first frame
@@ -129,15 +130,10 @@ public class GameScene
 	static GameObject Obj(string name, Transform parent, float x = 0f, float y = 0f, bool active = true)
 	{
 		GameObject go = new GameObject(name);
-		if (parent == null)
-		{
-			go.SetActive(false);
-			go.transform.localPosition = new Vector3(x, y, 0f);
-			return go;
-		}
-		go.transform.parent = parent;
+		if (parent != null)
+			go.transform.parent = parent;
 		go.transform.localPosition = new Vector3(x, y, 0f);
-		go.SetActive(active);
+		go.SetActive(parent != null && active);
 		return go;
 	}
 
@@ -209,7 +205,7 @@ public class GameScene
 	GameObject Prefab(string name)
 	{
 		GameObject go = Obj(name, mPrefabHolder);
-		mPrefabs[name] = go;
+		mPrefabs.Add(name, go);
 		return go;
 	}
 
@@ -241,7 +237,7 @@ public class GameScene
 		GameObject screenshot = Obj("Screenshot", null);
 
 		// main camera, under the platform manager so it moves back with the world
-		GameObject cam = Obj("Main Camera", platformManager.transform, 12f, 2f);
+		GameObject cam = Obj("Main Camera", platformManager.transform);
 		cam.transform.localPosition = new Vector3(12f, 2f, -10f);
 		cam.tag = "MainCamera";
 		mMainCamera = Add<Camera>(cam, c => { c.orthographic = true; c.orthographicSize = 10f; c.depth = 0f; });
@@ -256,8 +252,8 @@ public class GameScene
 
 		Add<GameManager>(gameManager, g => {
 			g.mChaseCam = chase;
-			g.mDifficultyIncrementThreshold = new[] { 40f, 40f };
-			g.mBonusSequenceDistance = 30f;
+			g.mDifficultyIncrementThreshold = new[] { 50f, 10f };
+			g.mBonusSequenceDistance = 35f;
 		});
 		Add<LevelManager>(levelManager, l => {
 			l.mStartSequence = mPrefabs["StartSequence"];
@@ -391,9 +387,9 @@ public class GameScene
 
 		GameObject bonus = Prefab("BonusPlatform");
 		Add<PlatformObject>(bonus);
-		Ground(bonus, 40);
+		Ground(bonus, 24);
 		Add<SpawnBox>(Obj("SpawnBox", bonus.transform), s => {
-			s.mSpawnPrefab = meteor; s.mSpawnInterval = 1f; s.mRect = new Rect(-8f, 16f, 24f, 2f);
+			s.mSpawnPrefab = meteor; s.mSpawnInterval = 1f; s.mRect = new Rect(-4f, 16f, 16f, 2f);
 			s.mMinVelocity = new Vector2(-2f, -2f); s.mMaxVelocity = new Vector2(1f, -6f);
 			s.mMinAngleVelocity = -90f; s.mMaxAngleVelocity = 90f; s.mMinScale = 0.8f; s.mMaxScale = 1.2f;
 		});
@@ -482,7 +478,7 @@ public class GameScene
 		tk2dSprite padBox = UISprite("Box", swipe.transform, 0f, 0f, "swipe_box");
 		tk2dSprite padDot = UISprite("Dot", padBox.transform, 0f, 0f, "swipe_dot");
 		GameObject line = Obj("SwipeLine", swipe.transform);
-		mPrefabs[line.name] = line;
+		mPrefabs.Add(line.name, line);
 		Sprite<tk2dSlicedSprite>(Obj("Sprite", line.transform, -10f, 0f), mUI, "swipe_line").dimensions = new Vector2(20f, 20f);
 		mSwipe = Add<SwipeInput>(swipe, s => {
 			s.uiItem = swipeItem; s.mBox = padBox; s.mDot = padDot; s.mLine = line;

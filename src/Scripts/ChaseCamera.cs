@@ -66,6 +66,7 @@ public class ChaseCamera : MonoBehaviour
 		GameObject no_target = new GameObject("CamNoTarget");
 		mNoTarget = no_target.transform;
 		onRestart ();
+		GameManager.instance.EvtOnRestart += onRestart;
 		GameManager.instance.EvtOnHeroDied += onHeroDied;
 		GameManager.instance.EvtOnHeroChanged += onHeroChanged;
 		PlatformManager.instance.EvtOnResetPosition += onResetPosition;

@@ -71,7 +71,7 @@ namespace DG.Tweening
 			{
 				Quaternion q = target.localRotation;
 				return new Vector3(0f, 0f, (float)(2.0 * System.Math.Atan2(q.z, q.w) * 180.0 / System.Math.PI));
-			}, v => target.localRotation = Quaternion.AngleAxis(v.z, Vector3.forward), endValue, duration, mode);
+			}, v => target.localRotation = Quaternion.AngleAxis(v.z, Vector3.forward), endValue, duration);
 		}
 
 		public static Tweener DOLocalPath(this Transform target, Vector3[] path, float duration)

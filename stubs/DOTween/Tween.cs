@@ -10,7 +10,7 @@ namespace DG.Tweening
 
 	public enum LoopType { Restart, Yoyo }
 
-	public enum RotateMode { Fast, FastBeyond360 }
+	public enum RotateMode { Fast }
 
 	public abstract class Tween
 	{
@@ -146,10 +146,10 @@ namespace DG.Tweening
 			Register();
 		}
 
-		internal static Tweener Angle(Transform target, Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue, float duration, RotateMode mode)
+		internal static Tweener Angle(Transform target, Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue, float duration)
 		{
 			Tweener t = new Tweener(target, getter, setter, endValue, duration);
-			t.mIsAngle = mode == RotateMode.Fast;
+			t.mIsAngle = true;
 			return t;
 		}
 
@@ -257,8 +257,6 @@ namespace DG.Tweening
 
 		public Sequence Insert(float atPosition, Tween t)
 		{
-			if (isKilled || t == null || t.isNested || t == this)
-				return this;
 			t.isNested = true;
 			DOTweenComponent.Remove(t);
 			int i = mStarts.Count;

@@ -8,7 +8,7 @@ namespace DG.Tweening
 	{
 		public static T SetEase<T>(this T t, Ease ease) where T : Tween
 		{
-			if (t != null && !t.isKilled)
+			if (!t.isKilled)
 				t.easeType = ease;
 			return t;
 		}
@@ -20,7 +20,7 @@ namespace DG.Tweening
 
 		public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
 		{
-			if (t != null && !t.isKilled)
+			if (!t.isKilled)
 			{
 				t.loops = loops < 0 ? -1 : (loops == 0 ? 1 : loops);
 				t.loopType = loopType;
@@ -30,7 +30,7 @@ namespace DG.Tweening
 
 		public static T SetRelative<T>(this T t) where T : Tweener
 		{
-			if (t != null && !t.isKilled && !t.isStarted)
+			if (!t.isKilled && !t.isStarted)
 				t.isRelative = true;
 			return t;
 		}
@@ -42,7 +42,7 @@ namespace DG.Tweening
 
 		public static T From<T>(this T t, bool isRelative) where T : Tweener
 		{
-			if (t != null && !t.isKilled && !t.isStarted)
+			if (!t.isKilled && !t.isStarted)
 			{
 				t.isFrom = true;
 				if (isRelative)
@@ -53,21 +53,21 @@ namespace DG.Tweening
 
 		public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion) where T : Tween
 		{
-			if (t != null && !t.isKilled)
+			if (!t.isKilled)
 				t.autoKill = autoKillOnCompletion;
 			return t;
 		}
 
 		public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
 		{
-			if (t != null && !t.isKilled)
+			if (!t.isKilled)
 				t.isIndependentUpdate = isIndependentUpdate;
 			return t;
 		}
 
 		public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
 		{
-			if (t != null && !t.isKilled)
+			if (!t.isKilled)
 				t.onComplete = action;
 			return t;
 		}
@@ -77,14 +77,14 @@ namespace DG.Tweening
 	{
 		public static T Pause<T>(this T t) where T : Tween
 		{
-			if (t != null && !t.isKilled)
+			if (!t.isKilled)
 				t.isPaused = true;
 			return t;
 		}
 
 		public static T Play<T>(this T t) where T : Tween
 		{
-			if (t != null && !t.isKilled)
+			if (!t.isKilled)
 			{
 				t.isPaused = false;
 				t.Register();
@@ -94,7 +94,7 @@ namespace DG.Tweening
 
 		public static void Restart(this Tween t, bool includeDelay = true)
 		{
-			if (t == null || t.isKilled || t.isNested)
+			if (t.isKilled || t.isNested)
 				return;
 			t.isComplete = false;
 			t.isPaused = false;
@@ -104,7 +104,7 @@ namespace DG.Tweening
 
 		public static void Goto(this Tween t, float to, bool andPlay = false)
 		{
-			if (t == null || t.isKilled || t.isNested)
+			if (t.isKilled || t.isNested)
 				return;
 			float full = t.FullDuration;
 			t.GotoPosition(to < 0f ? 0f : (to > full ? full : to));

@@ -71,10 +71,5 @@ namespace UnityEngine
             sHeight = height;
             fullScreen = fullscreen;
         }
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            SetResolution(width, height, fullscreen, 0);
-        }
     }
 }

@@ -6,24 +6,7 @@ namespace UnityEngine
         [SerializeField]
         int mSamples;
         [SerializeField]
-        int mChannels = 1;
-        [SerializeField]
         int mFrequency = 44100;
-
-        public int samples
-        {
-            get { return mSamples; }
-        }
-
-        public int channels
-        {
-            get { return mChannels; }
-        }
-
-        public int frequency
-        {
-            get { return mFrequency; }
-        }
 
         public float length
         {
@@ -35,7 +18,6 @@ namespace UnityEngine
             AudioClip clip = new AudioClip();
             clip.name = name;
             clip.mSamples = lengthSamples;
-            clip.mChannels = channels;
             clip.mFrequency = frequency;
             return clip;
         }
@@ -50,15 +32,9 @@ namespace UnityEngine
         bool mPlaying;
         float mTime;
 
-        public bool isPlaying
-        {
-            get { return mPlaying; }
-        }
-
         public float time
         {
             get { return mTime; }
-            set { mTime = value; }
         }
 
         public void Play()
@@ -67,12 +43,6 @@ namespace UnityEngine
                 return;
             Debug.Log("sound: " + clip.name);
             mPlaying = true;
-            mTime = 0f;
-        }
-
-        public void Stop()
-        {
-            mPlaying = false;
             mTime = 0f;
         }
 

@@ -9,8 +9,6 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public float depth;
 
-        RenderTexture mTargetTexture;
-
         public static Camera main
         {
             get
@@ -38,26 +36,7 @@ namespace UnityEngine
             }
         }
 
-        public RenderTexture targetTexture
-        {
-            get { return mTargetTexture; }
-            set { mTargetTexture = value; }
-        }
-
-        public int pixelWidth
-        {
-            get { return mTargetTexture != null ? mTargetTexture.width : Screen.width; }
-        }
-
-        public int pixelHeight
-        {
-            get { return mTargetTexture != null ? mTargetTexture.height : Screen.height; }
-        }
-
-        public float aspect
-        {
-            get { return (float)pixelWidth / pixelHeight; }
-        }
+        public RenderTexture targetTexture { get; set; }
 
         public void Render()
         {
@@ -65,7 +44,7 @@ namespace UnityEngine
 
         Vector2 HalfExtents()
         {
-            return new Vector2(orthographicSize * aspect, orthographicSize);
+            return new Vector2(orthographicSize * ((float)Screen.width / Screen.height), orthographicSize);
         }
 
         public Vector3 ViewportToWorldPoint(Vector3 position)
@@ -82,24 +61,15 @@ namespace UnityEngine
             return new Vector3((position.x - p.x) / (2f * h.x) + 0.5f, (position.y - p.y) / (2f * h.y) + 0.5f, position.z - p.z);
         }
 
-        public Vector3 ScreenToViewportPoint(Vector3 position)
-        {
-            return new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z);
-        }
-
-        public Vector3 ViewportToScreenPoint(Vector3 position)
-        {
-            return new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z);
-        }
-
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
-            return ViewportToWorldPoint(ScreenToViewportPoint(position));
+            return ViewportToWorldPoint(new Vector3(position.x / Screen.width, position.y / Screen.height, position.z));
         }
 
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
-            return ViewportToScreenPoint(WorldToViewportPoint(position));
+            Vector3 v = WorldToViewportPoint(position);
+            return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        public const float FrameTime = 1f / 60f;
+        const float FrameTime = 1f / 60f;
 
         internal static event Action Resetting;
 
@@ -16,7 +16,7 @@ namespace UnityEngine
         static List<Component> sComponents = new List<Component>();
         static List<Component> sPendingStart = new List<Component>();
         static List<Coroutine> sCoroutines = new List<Coroutine>();
-        static List<KeyValuePair<Object, double>> sPendingDestroy = new List<KeyValuePair<Object, double>>();
+        static List<Object> sPendingDestroy = new List<Object>();
         static Dictionary<Type, Messages> sMessages = new Dictionary<Type, Messages>();
         static bool sInCoroutinePass;
 
@@ -117,13 +117,6 @@ namespace UnityEngine
             RunDestroys();
         }
 
-        public static void Run(float seconds)
-        {
-            int frames = (int)Math.Round(seconds / (double)FrameTime);
-            for (int i = 0; i < frames; i++)
-                Step();
-        }
-
         public static void SendApplicationPause(bool paused)
         {
             foreach (Component c in sComponents.ToArray())
@@ -175,14 +168,6 @@ namespace UnityEngine
             {
                 if (!c.mDestroyed && c.mGameObject.mActiveInHierarchy && type.IsInstanceOfType(c))
                     result.Add(c);
-            }
-            if (type.IsAssignableFrom(typeof(GameObject)))
-            {
-                foreach (GameObject go in sObjects)
-                {
-                    if (!go.mDestroyed && go.mActiveInHierarchy)
-                        result.Add(go);
-                }
             }
             return result;
         }
@@ -303,32 +288,22 @@ namespace UnityEngine
                 CollectActiveChanges(child.mGameObject, changed);
         }
 
-        internal static void ScheduleDestroy(Object obj, float delay)
+        internal static void ScheduleDestroy(Object obj)
         {
-            sPendingDestroy.Add(new KeyValuePair<Object, double>(obj, Time.sTime + delay));
+            sPendingDestroy.Add(obj);
         }
 
         static void RunDestroys()
         {
-            if (sPendingDestroy.Count > 0)
-            {
-                List<Object> due = new List<Object>();
-                for (int i = sPendingDestroy.Count - 1; i >= 0; i--)
-                {
-                    if (sPendingDestroy[i].Value <= Time.sTime + 1e-7)
-                    {
-                        due.Insert(0, sPendingDestroy[i].Key);
-                        sPendingDestroy.RemoveAt(i);
-                    }
-                }
-                foreach (Object obj in due)
-                    DestroyNow(obj);
-            }
+            Object[] due = sPendingDestroy.ToArray();
+            sPendingDestroy.Clear();
+            foreach (Object obj in due)
+                DestroyNow(obj);
             sComponents.RemoveAll(c => c.mDestroyed);
             sObjects.RemoveAll(go => go.mDestroyed);
         }
 
-        internal static void DestroyNow(Object obj)
+        static void DestroyNow(Object obj)
         {
             if (!obj || obj.mDestroying)
                 return;
@@ -347,27 +322,19 @@ namespace UnityEngine
                 }
                 MarkDestroyed(go);
             }
-            else if (c is Transform)
-            {
-                Debug.LogError("Destroying the transform component is not allowed.");
-            }
             else if (c != null)
             {
                 c.mDestroying = true;
                 Refresh(c);
                 MonoBehaviour mb = c as MonoBehaviour;
                 if (mb != null)
-                    StopCoroutines(mb, null, null, null);
+                    StopCoroutines(mb, null);
                 if (c.mAwoken && c.messages.OnDestroy != null)
                     Call(c, c.messages.OnDestroy, null);
                 c.mDestroyed = true;
                 c.mLive = false;
                 if (c.mGameObject != null)
                     c.mGameObject.mComponents.Remove(c);
-            }
-            else
-            {
-                obj.mDestroyed = true;
             }
         }
 
@@ -539,19 +506,12 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, string methodName, IEnumerator routine, Coroutine coroutine)
+        internal static void StopCoroutines(MonoBehaviour owner, string methodName)
         {
             foreach (Coroutine co in sCoroutines)
             {
-                if (!ReferenceEquals(co.mOwner, owner))
-                    continue;
-                if (methodName != null && co.mMethodName != methodName)
-                    continue;
-                if (routine != null && co.mRoutine != routine)
-                    continue;
-                if (coroutine != null && co != coroutine)
-                    continue;
-                co.mDone = true;
+                if (ReferenceEquals(co.mOwner, owner) && (methodName == null || co.mMethodName == methodName))
+                    co.mDone = true;
             }
         }
     }

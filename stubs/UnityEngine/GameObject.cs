@@ -7,24 +7,13 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal string mTag = "Untagged";
-        internal int mLayer;
         internal bool mActiveSelf = true;
         internal bool mActiveInHierarchy;
         internal Transform mTransform;
         internal List<Component> mComponents = new List<Component>();
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, true)
         {
-        }
-
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (Type t in components)
-                AddComponent(t);
         }
 
         internal GameObject(string name, bool active)
@@ -47,12 +36,6 @@ namespace UnityEngine
         public bool activeSelf { get { return mActiveSelf; } }
         public bool activeInHierarchy { get { return mActiveInHierarchy; } }
         public string tag { get { return mTag; } set { mTag = value; } }
-        public int layer { get { return mLayer; } set { mLayer = value; } }
-
-        public bool CompareTag(string tag)
-        {
-            return mTag == tag;
-        }
 
         public void SetActive(bool value)
         {
@@ -67,17 +50,12 @@ namespace UnityEngine
             return (T)AddComponent(typeof(T));
         }
 
-        public Component AddComponent(Type type)
+        Component AddComponent(Type type)
         {
-            if (type == typeof(Transform))
-                return mTransform;
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type required in new Type[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                {
-                    if (required != null && !required.IsAbstract && GetComponent(required) == null)
-                        AddComponent(required);
-                }
+                if (!mComponents.Exists(c => rc.m_Type0.IsInstanceOfType(c)))
+                    AddComponent(rc.m_Type0);
             }
             Component c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
@@ -96,16 +74,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in mComponents)
-            {
-                if (type.IsInstanceOfType(c))
-                    return c;
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> result = new List<T>();
@@ -117,38 +85,16 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            return mComponents.FindAll(c => type.IsInstanceOfType(c)).ToArray();
-        }
-
         public T GetComponentInChildren<T>()
         {
-            return GetComponentInChildren<T>(false);
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            T[] found = GetComponentsInChildren<T>(includeInactive);
+            T[] found = GetComponentsInChildren<T>();
             return found.Length > 0 ? found[0] : default(T);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            List<Component> result = new List<Component>();
-            Collect(this, false, result);
-            return result.Find(c => type.IsInstanceOfType(c));
         }
 
         public T[] GetComponentsInChildren<T>()
         {
-            return GetComponentsInChildren<T>(false);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
             List<Component> all = new List<Component>();
-            Collect(this, includeInactive, all);
+            Collect(this, all);
             List<T> result = new List<T>();
             foreach (Component c in all)
             {
@@ -158,13 +104,13 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        static void Collect(GameObject go, bool includeInactive, List<Component> result)
+        static void Collect(GameObject go, List<Component> result)
         {
-            if (!includeInactive && !go.mActiveSelf)
+            if (!go.mActiveSelf)
                 return;
             result.AddRange(go.mComponents);
             foreach (Transform child in go.mTransform.mChildren)
-                Collect(child.mGameObject, includeInactive, result);
+                Collect(child.mGameObject, result);
         }
 
         public T GetComponentInParent<T>()
@@ -176,16 +122,6 @@ namespace UnityEngine
                     return c;
             }
             return default(T);
-        }
-
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
         }
 
         public void SendMessage(string methodName, SendMessageOptions options)
@@ -205,57 +141,13 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            List<Component> all = new List<Component>();
-            Collect(this, false, all);
-            bool received = false;
-            foreach (Component c in all)
-            {
-                if (c.mLive && Engine.Send(c, methodName, parameter))
-                    received = true;
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
-
         public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D>(); } }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-        public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
-        public Renderer renderer { get { return GetComponent<Renderer>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
-        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
         public GUIText guiText { get { return GetComponent<GUIText>(); } }
 
         public static GameObject Find(string name)
         {
-            string[] parts = name.Split('/');
-            bool rooted = name.StartsWith("/");
-            string first = rooted ? parts[1] : parts[0];
-            string rest = string.Join("/", parts, rooted ? 2 : 1, parts.Length - (rooted ? 2 : 1));
-            foreach (GameObject go in Engine.sObjects)
-            {
-                if (go.mDestroyed || !go.mActiveInHierarchy || go.mName != first || (rooted && go.mTransform.mParent != null))
-                    continue;
-                if (rest.Length == 0)
-                    return go;
-                Transform t = go.mTransform.Find(rest);
-                if (t != null && t.mGameObject.mActiveInHierarchy)
-                    return t.mGameObject;
-            }
-            return null;
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            GameObject[] found = FindGameObjectsWithTag(tag);
-            return found.Length > 0 ? found[0] : null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.sObjects.FindAll(go => !go.mDestroyed && go.mActiveInHierarchy && go.mTag == tag).ToArray();
+            return Engine.sObjects.Find(go => !go.mDestroyed && go.mActiveInHierarchy && go.mName == name);
         }
     }
 }

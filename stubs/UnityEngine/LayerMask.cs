@@ -9,26 +9,6 @@ namespace UnityEngine
     {
         static string[] sNames;
 
-        int mMask;
-
-        public int value
-        {
-            get { return mMask; }
-            set { mMask = value; }
-        }
-
-        public static implicit operator int(LayerMask mask)
-        {
-            return mask.mMask;
-        }
-
-        public static implicit operator LayerMask(int intVal)
-        {
-            LayerMask mask = new LayerMask();
-            mask.mMask = intVal;
-            return mask;
-        }
-
         static string[] Names
         {
             get
@@ -64,9 +44,5 @@ namespace UnityEngine
             return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(Names, layerName);
         }
 
-        public static string LayerToName(int layer)
-        {
-            return (layer >= 0 && layer < 32 && Names[layer] != null) ? Names[layer] : "";
-        }
     }
 }

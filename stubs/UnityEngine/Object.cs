@@ -36,16 +36,6 @@ namespace UnityEngine
             }
         }
 
-        public int GetInstanceID()
-        {
-            return mInstanceId;
-        }
-
-        public override string ToString()
-        {
-            return name + " (" + GetType().FullName + ")";
-        }
-
         public override bool Equals(object other)
         {
             Object o = other as Object;
@@ -80,27 +70,8 @@ namespace UnityEngine
 
         public static void Destroy(Object obj)
         {
-            Destroy(obj, 0f);
-        }
-
-        public static void Destroy(Object obj, float t)
-        {
             if (obj)
-                Engine.ScheduleDestroy(obj, t);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            Engine.DestroyNow(obj);
-        }
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            Engine.DestroyNow(obj);
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
+                Engine.ScheduleDestroy(obj);
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object
@@ -111,61 +82,18 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return Engine.FindObjects(type).ToArray();
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            List<Object> found = Engine.FindObjects(typeof(T));
-            return found.Count > 0 ? (T)found[0] : null;
-        }
-
-        public static Object FindObjectOfType(Type type)
-        {
-            List<Object> found = Engine.FindObjects(type);
-            return found.Count > 0 ? found[0] : null;
-        }
-
         public static Object Instantiate(Object original)
         {
-            return Clone(original, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Clone(original, true, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)Clone(original, false, Vector3.zero, Quaternion.identity);
-        }
-
-        static Object Clone(Object original, bool placed, Vector3 position, Quaternion rotation)
-        {
-            if (!original)
-                throw new ArgumentException("The Object you want to instantiate is null.");
-
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             Component originalComponent = original as Component;
             GameObject source = originalComponent != null ? originalComponent.mGameObject : original as GameObject;
-            if (source == null)
-            {
-                Object copy = (Object)CreateInstance(original.GetType());
-                CopyFields(original, copy, map, 0);
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
-
             List<Component> sources = new List<Component>();
             GameObject root = CloneTree(source, null, map, sources);
             root.mName = source.mName + "(Clone)";
             Transform st = source.mTransform;
             Transform rt = root.mTransform;
-            rt.mLocalPosition = placed ? position : st.position;
-            rt.mLocalRotation = placed ? rotation : st.rotation;
+            rt.mLocalPosition = st.position;
+            rt.mLocalRotation = st.rotation;
             rt.mLocalScale = st.lossyScale;
 
             foreach (Component c in sources)
@@ -180,7 +108,6 @@ namespace UnityEngine
             GameObject go = new GameObject(source.mName, false);
             go.mActiveSelf = source.mActiveSelf;
             go.mTag = source.mTag;
-            go.mLayer = source.mLayer;
             Transform st = source.mTransform;
             Transform t = go.mTransform;
             t.mLocalPosition = st.mLocalPosition;

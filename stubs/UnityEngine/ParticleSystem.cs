@@ -14,15 +14,11 @@ namespace UnityEngine
         public struct Particle
         {
             public Vector3 position;
-            public Vector3 velocity;
             public float lifetime;
-            public float startLifetime;
-            public float size;
         }
 
         public float duration = 5f;
         public float startLifetime = 5f;
-        public float startSpeed;
         public float emissionRate = 10f;
         public int maxParticles = 1000;
         public bool loop = true;
@@ -34,16 +30,6 @@ namespace UnityEngine
         bool mPlaying;
         float mTime;
         float mEmitDebt;
-
-        public bool isPlaying
-        {
-            get { return mPlaying; }
-        }
-
-        public float time
-        {
-            get { return mTime; }
-        }
 
         public int particleCount
         {
@@ -59,11 +45,6 @@ namespace UnityEngine
             mEmitDebt = 0f;
         }
 
-        public void Stop()
-        {
-            mPlaying = false;
-        }
-
         public void Clear()
         {
             mParticles.Clear();
@@ -72,19 +53,6 @@ namespace UnityEngine
         public bool IsAlive()
         {
             return mPlaying && enableEmission || mParticles.Count > 0;
-        }
-
-        public void Emit(int count)
-        {
-            for (int i = 0; i < count && mParticles.Count < maxParticles; ++i)
-            {
-                Particle p = new Particle();
-                p.position = simulationSpace == ParticleSystemSimulationSpace.World ? transform.position : Vector3.zero;
-                p.velocity = Vector3.up * startSpeed;
-                p.lifetime = p.startLifetime = startLifetime;
-                p.size = 1f;
-                mParticles.Add(p);
-            }
         }
 
         public int GetParticles(Particle[] particles)
@@ -97,7 +65,7 @@ namespace UnityEngine
         public void SetParticles(Particle[] particles, int size)
         {
             mParticles.Clear();
-            for (int i = 0; i < size && i < particles.Length; ++i)
+            for (int i = 0; i < size; ++i)
             {
                 if (particles[i].lifetime > 0f)
                     mParticles.Add(particles[i]);
@@ -112,7 +80,7 @@ namespace UnityEngine
 
         void OnDisable()
         {
-            Stop();
+            mPlaying = false;
             Clear();
         }
 
@@ -123,7 +91,6 @@ namespace UnityEngine
             {
                 Particle p = mParticles[i];
                 p.lifetime -= dt;
-                p.position += p.velocity * dt;
                 if (p.lifetime <= 0f)
                     mParticles.RemoveAt(i);
                 else
@@ -147,7 +114,13 @@ namespace UnityEngine
                 mEmitDebt += emissionRate * dt;
                 int count = (int)mEmitDebt;
                 mEmitDebt -= count;
-                Emit(count);
+                for (int i = 0; i < count && mParticles.Count < maxParticles; ++i)
+                {
+                    Particle p = new Particle();
+                    p.position = simulationSpace == ParticleSystemSimulationSpace.World ? transform.position : Vector3.zero;
+                    p.lifetime = startLifetime;
+                    mParticles.Add(p);
+                }
             }
         }
     }

@@ -8,9 +8,8 @@ namespace UnityEngine
         const float kTouch = 0.01f;
         const float kSlop = 0.02f;
 
-        public static Vector2 gravity = new Vector2(0f, -9.81f);
+        public static readonly Vector2 gravity = new Vector2(0f, -9.81f);
 
-        static int[] sIgnoreMask = new int[32];
         static HashSet<long> sContacts = new HashSet<long>();
         static HashSet<long> sTriggers = new HashSet<long>();
 
@@ -29,25 +28,6 @@ namespace UnityEngine
             public object arg;
         }
 
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            if (ignore)
-            {
-                sIgnoreMask[layer1] |= 1 << layer2;
-                sIgnoreMask[layer2] |= 1 << layer1;
-            }
-            else
-            {
-                sIgnoreMask[layer1] &= ~(1 << layer2);
-                sIgnoreMask[layer2] &= ~(1 << layer1);
-            }
-        }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-        {
-            return (sIgnoreMask[layer1] & (1 << layer2)) != 0;
-        }
-
         static Physics2D()
         {
             Engine.Resetting += Reset;
@@ -55,8 +35,6 @@ namespace UnityEngine
 
         static void Reset()
         {
-            gravity = new Vector2(0f, -9.81f);
-            sIgnoreMask = new int[32];
             sContacts.Clear();
             sTriggers.Clear();
         }
@@ -69,7 +47,7 @@ namespace UnityEngine
             }
 
             List<Entry> entries = new List<Entry>();
-            foreach (Collider2D collider in Object.FindObjectsOfType<Collider2D>())
+            foreach (BoxCollider2D collider in Object.FindObjectsOfType<BoxCollider2D>())
             {
                 if (!collider.enabled)
                     continue;
@@ -93,8 +71,6 @@ namespace UnityEngine
                     Entry a = entries[i];
                     Entry b = entries[j];
                     if (a.body == null && b.body == null || a.body == b.body)
-                        continue;
-                    if (GetIgnoreLayerCollision(a.collider.gameObject.layer, b.collider.gameObject.layer))
                         continue;
 
                     float dx = Mathf.Min(a.max.x, b.max.x) - Mathf.Max(a.min.x, b.min.x);
@@ -132,21 +108,17 @@ namespace UnityEngine
                         depth = Mathf.Max(dx, 0f);
                     }
 
-                    bool moveA = a.body != null && !a.body.isKinematic;
-                    bool moveB = b.body != null && !b.body.isKinematic;
-                    float share = (moveA && moveB) ? 0.5f : 1f;
-                    if (moveA)
+                    Vector2 back = new Vector2(0f - normal.x, 0f - normal.y);
+                    float share = (a.body != null && b.body != null) ? 0.5f : 1f;
+                    if (a.body != null)
                         Push(entries, a.body, normal, depth * share);
-                    if (moveB)
-                        Push(entries, b.body, new Vector2(0f - normal.x, 0f - normal.y), depth * share);
+                    if (b.body != null)
+                        Push(entries, b.body, back, depth * share);
 
-                    Vector2 point = new Vector2(
-                        (Mathf.Max(a.min.x, b.min.x) + Mathf.Min(a.max.x, b.max.x)) * 0.5f,
-                        (Mathf.Max(a.min.y, b.min.y) + Mathf.Min(a.max.y, b.max.y)) * 0.5f);
                     string name = sContacts.Contains(key) ? "OnCollisionStay2D" : "OnCollisionEnter2D";
                     contacts.Add(key);
-                    messages.Add(Make(a.collider.gameObject, name, new Collision2D(b.collider, a.collider, normal, point)));
-                    messages.Add(Make(b.collider.gameObject, name, new Collision2D(a.collider, b.collider, new Vector2(0f - normal.x, 0f - normal.y), point)));
+                    messages.Add(Make(a.collider.gameObject, name, new Collision2D(b.collider, a.collider, normal)));
+                    messages.Add(Make(b.collider.gameObject, name, new Collision2D(a.collider, b.collider, back)));
                 }
             }
 
@@ -199,32 +171,16 @@ namespace UnityEngine
     public class PhysicsMaterial2D : Object
     {
         public float friction = 0.4f;
-        public float bounciness;
     }
 
     public class Rigidbody2D : Component
     {
-        public float mass = 1f;
         public float gravityScale = 1f;
-        public float drag;
-        public float angularDrag = 0.05f;
-        public bool isKinematic;
 
-        Vector2 mVelocity;
-        float mAngularVelocity;
         Vector2 mForce;
 
-        public Vector2 velocity
-        {
-            get { return mVelocity; }
-            set { mVelocity = value; }
-        }
-
-        public float angularVelocity
-        {
-            get { return mAngularVelocity; }
-            set { mAngularVelocity = value; }
-        }
+        public Vector2 velocity { get; set; }
+        public float angularVelocity { get; set; }
 
         public Vector2 position
         {
@@ -239,41 +195,27 @@ namespace UnityEngine
 
         void OnDisable()
         {
-            mVelocity = Vector2.zero;
-            mAngularVelocity = 0f;
+            velocity = Vector2.zero;
+            angularVelocity = 0f;
             mForce = Vector2.zero;
         }
 
         internal void Integrate(float dt)
         {
-            if (isKinematic)
-            {
-                mForce = Vector2.zero;
-            }
-            else
-            {
-                mVelocity += (Physics2D.gravity * gravityScale + mForce / mass) * dt;
-                mForce = Vector2.zero;
-                mVelocity *= 1f / (1f + dt * drag);
-                mAngularVelocity *= 1f / (1f + dt * angularDrag);
-            }
+            velocity += (Physics2D.gravity * gravityScale + mForce) * dt;
+            mForce = Vector2.zero;
+            angularVelocity *= 1f / (1f + dt * 0.05f);
             Transform t = transform;
-            if (mVelocity != Vector2.zero)
-                t.position += (Vector3)(mVelocity * dt);
-            if (mAngularVelocity != 0f)
-                t.rotation = Quaternion.AngleAxis(mAngularVelocity * dt, Vector3.forward) * t.rotation;
+            if (velocity != Vector2.zero)
+                t.position += (Vector3)(velocity * dt);
+            if (angularVelocity != 0f)
+                t.rotation = Quaternion.AngleAxis(angularVelocity * dt, Vector3.forward) * t.rotation;
         }
     }
 
     public class Rigidbody : Component
     {
-        Vector3 mVelocity;
-
-        public Vector3 velocity
-        {
-            get { return mVelocity; }
-            set { mVelocity = value; }
-        }
+        public Vector3 velocity { get; set; }
     }
 
     public class Collider2D : Behaviour
@@ -295,14 +237,9 @@ namespace UnityEngine
             }
         }
 
-        public Rigidbody2D attachedRigidbody
+        internal Rigidbody2D attachedRigidbody
         {
             get { return GetComponentInParent<Rigidbody2D>(); }
-        }
-
-        public virtual Bounds bounds
-        {
-            get { return new Bounds(transform.position, Vector3.zero); }
         }
     }
 
@@ -310,8 +247,6 @@ namespace UnityEngine
     {
         [SerializeField]
         Vector2 mSize = Vector2.one;
-        [SerializeField]
-        Vector2 mOffset;
 
         public Vector2 size
         {
@@ -319,23 +254,16 @@ namespace UnityEngine
             set { mSize = value; }
         }
 
-        public Vector2 offset
-        {
-            get { return mOffset; }
-            set { mOffset = value; }
-        }
-
-        public override Bounds bounds
+        internal Bounds bounds
         {
             get
             {
                 Transform t = transform;
                 Vector2 h = mSize * 0.5f;
-                Vector3 p = t.TransformPoint(new Vector3(mOffset.x - h.x, mOffset.y - h.y, 0f));
-                Bounds b = new Bounds(p, Vector3.zero);
-                b.Encapsulate(t.TransformPoint(new Vector3(mOffset.x + h.x, mOffset.y - h.y, 0f)));
-                b.Encapsulate(t.TransformPoint(new Vector3(mOffset.x - h.x, mOffset.y + h.y, 0f)));
-                b.Encapsulate(t.TransformPoint(new Vector3(mOffset.x + h.x, mOffset.y + h.y, 0f)));
+                Bounds b = new Bounds(t.TransformPoint(new Vector3(-h.x, -h.y, 0f)), Vector3.zero);
+                b.Encapsulate(t.TransformPoint(new Vector3(h.x, -h.y, 0f)));
+                b.Encapsulate(t.TransformPoint(new Vector3(-h.x, h.y, 0f)));
+                b.Encapsulate(t.TransformPoint(new Vector3(h.x, h.y, 0f)));
                 return b;
             }
         }
@@ -343,22 +271,10 @@ namespace UnityEngine
 
     public struct ContactPoint2D
     {
-        Vector2 mPoint;
-        Vector2 mNormal;
-        Collider2D mCollider;
-        Collider2D mOtherCollider;
+        internal Vector2 mNormal;
+        internal Collider2D mOtherCollider;
 
-        internal ContactPoint2D(Vector2 point, Vector2 normal, Collider2D collider, Collider2D otherCollider)
-        {
-            mPoint = point;
-            mNormal = normal;
-            mCollider = collider;
-            mOtherCollider = otherCollider;
-        }
-
-        public Vector2 point { get { return mPoint; } }
         public Vector2 normal { get { return mNormal; } }
-        public Collider2D collider { get { return mCollider; } }
         public Collider2D otherCollider { get { return mOtherCollider; } }
     }
 
@@ -367,14 +283,16 @@ namespace UnityEngine
         Collider2D mCollider;
         ContactPoint2D[] mContacts;
 
-        internal Collision2D(Collider2D other, Collider2D own, Vector2 normal, Vector2 point)
+        internal Collision2D(Collider2D other, Collider2D own, Vector2 normal)
         {
             mCollider = other;
-            mContacts = new ContactPoint2D[] { new ContactPoint2D(point, normal, other, own) };
+            ContactPoint2D c = new ContactPoint2D();
+            c.mNormal = normal;
+            c.mOtherCollider = own;
+            mContacts = new ContactPoint2D[] { c };
         }
 
         public Collider2D collider { get { return mCollider; } }
-        public Rigidbody2D rigidbody { get { return mCollider.attachedRigidbody; } }
         public GameObject gameObject { get { return mCollider.gameObject; } }
         public Transform transform { get { return mCollider.transform; } }
         public ContactPoint2D[] contacts { get { return mContacts; } }

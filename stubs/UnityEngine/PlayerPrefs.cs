@@ -28,7 +28,7 @@ namespace UnityEngine
             }
         }
 
-        public static void Save()
+        static void Save()
         {
             File.WriteAllText(Path.Combine(Application.persistentDataPath, kFileName), JsonSerializer.Serialize(Values));
         }
@@ -36,18 +36,6 @@ namespace UnityEngine
         public static bool HasKey(string key)
         {
             return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key))
-                Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
         }
 
         public static string GetString(string key, string defaultValue = "")

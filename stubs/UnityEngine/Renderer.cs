@@ -34,24 +34,6 @@ namespace UnityEngine
                 return b;
             }
         }
-
-        public bool isVisible
-        {
-            get
-            {
-                if (!enabled || !gameObject.activeInHierarchy)
-                    return false;
-                Bounds b = bounds;
-                foreach (Camera cam in Camera.allCameras)
-                {
-                    Vector3 lo = cam.WorldToViewportPoint(b.min);
-                    Vector3 hi = cam.WorldToViewportPoint(b.max);
-                    if (hi.x >= 0f && lo.x <= 1f && hi.y >= 0f && lo.y <= 1f)
-                        return true;
-                }
-                return false;
-            }
-        }
     }
 
     public class MeshRenderer : Renderer

@@ -11,31 +11,14 @@ namespace UnityEngine
         internal static int sFrameCount;
         internal static bool sInFixedStep;
         static float sTimeScale = 1f;
-        static float sFixedDeltaTime = 0.02f;
 
         public static float time { get { return (float)(sInFixedStep ? sFixedTime : sTime); } }
-        public static float deltaTime { get { return sInFixedStep ? sFixedDeltaTime : sDeltaTime; } }
-        public static float fixedTime { get { return (float)sFixedTime; } }
-        public static float unscaledTime { get { return (float)sUnscaledTime; } }
+        public static float deltaTime { get { return sInFixedStep ? fixedDeltaTime : sDeltaTime; } }
         public static float unscaledDeltaTime { get { return sUnscaledDeltaTime; } }
         public static float realtimeSinceStartup { get { return (float)sUnscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time; } }
-        public static float smoothDeltaTime { get { return sDeltaTime; } }
-        public static float maximumDeltaTime { get { return 1f / 3f; } set { } }
         public static int frameCount { get { return sFrameCount; } }
-        public static bool inFixedTimeStep { get { return sInFixedStep; } }
-
-        public static float timeScale
-        {
-            get { return sTimeScale; }
-            set { sTimeScale = value < 0f ? 0f : value; }
-        }
-
-        public static float fixedDeltaTime
-        {
-            get { return sFixedDeltaTime; }
-            set { sFixedDeltaTime = value > 0.0001f ? value : 0.0001f; }
-        }
+        public static float timeScale { get { return sTimeScale; } set { sTimeScale = value; } }
+        public static float fixedDeltaTime { get { return 0.02f; } }
 
         internal static void Reset()
         {
@@ -44,7 +27,6 @@ namespace UnityEngine
             sFrameCount = 0;
             sInFixedStep = false;
             sTimeScale = 1f;
-            sFixedDeltaTime = 0.02f;
         }
     }
 }

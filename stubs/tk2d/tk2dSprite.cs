@@ -16,15 +16,7 @@ public class tk2dSpriteCollectionData : MonoBehaviour
 
 	public int GetSpriteIdByName(string name)
 	{
-		if (spriteDefinitions != null)
-		{
-			for (int i = 0; i < spriteDefinitions.Length; i++)
-			{
-				if (spriteDefinitions[i] != null && spriteDefinitions[i].name == name)
-					return i;
-			}
-		}
-		return -1;
+		return Array.FindIndex(spriteDefinitions, d => d.name == name);
 	}
 }
 

@@ -28,7 +28,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 {
 	public tk2dSpriteAnimation Library;
 	public int DefaultClipId;
-	public bool playAutomatically;
 
 	public event Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip> AnimationCompleted;
 
@@ -48,20 +47,11 @@ public class tk2dSpriteAnimator : MonoBehaviour
 
 	public tk2dSpriteAnimationClip GetClipByName(string name)
 	{
-		if (string.IsNullOrEmpty(name) || Library == null || Library.clips == null)
-			return null;
-		foreach (tk2dSpriteAnimationClip clip in Library.clips)
-		{
-			if (clip != null && clip.name == name)
-				return clip;
-		}
-		return null;
+		return Array.Find(Library.clips, clip => clip.name == name);
 	}
 
 	tk2dSpriteAnimationClip DefaultClip()
 	{
-		if (Library == null || Library.clips == null || DefaultClipId < 0 || DefaultClipId >= Library.clips.Length)
-			return null;
 		return Library.clips[DefaultClipId];
 	}
 
@@ -90,12 +80,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 		mPlaying = false;
 	}
 
-	void OnEnable()
-	{
-		if (playAutomatically && !mPlaying)
-			Play(DefaultClip());
-	}
-
 	void Update()
 	{
 		if (!mPlaying)
@@ -104,7 +88,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
 		int count = clip.frames == null ? 0 : clip.frames.Length;
 		int n = Math.Max(count, 1);
 		mClipTime += Time.deltaTime * clip.fps;
-		if (clip.wrapMode == tk2dSpriteAnimationClip.WrapMode.Once || clip.wrapMode == tk2dSpriteAnimationClip.WrapMode.Single)
+		if (clip.wrapMode == tk2dSpriteAnimationClip.WrapMode.Once)
 		{
 			if (mClipTime >= n)
 			{
@@ -115,13 +99,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 				return;
 			}
 			ShowFrame((int)mClipTime);
-		}
-		else if (clip.wrapMode == tk2dSpriteAnimationClip.WrapMode.PingPong && n > 1)
-		{
-			int period = 2 * n - 2;
-			mClipTime %= period;
-			int frame = (int)mClipTime;
-			ShowFrame(frame < n ? frame : period - frame);
 		}
 		else
 		{
