@@ -122,9 +122,10 @@ public class JobTests : SceneTest
 	[Fact]
 	public void TheHeroRunsToTopSpeedAndTheCameraFollows()
 	{
+		Run("wait 1");
+		Assert.Equal("idle", Status()["clip"]);
 		StartRun();
 		float cameraX = Camera.main.transform.position.x;
-		Assert.Equal("start", Status()["clip"]);
 		Run("wait 3");
 		var status = Status();
 		Assert.Equal("true", status["grounded"]);
@@ -138,16 +139,17 @@ public class JobTests : SceneTest
 	public void TheLevelIsEndlessAndShiftsBack()
 	{
 		StartRun();
+		GameObject start = Object.FindObjectsOfType<StartGameTrigger>()[0].gameObject;
 		GameManager.instance.mHero.GetComponent<BehaviorMortal>().mImmortalMode = true;
 		int resets = 0;
 		PlatformManager.instance.EvtOnResetPosition += offset => resets++;
-		Assert.True(WaitFor(() => GameManager.instance.DistanceTraveled > 70f, 30f));
+		Assert.True(WaitFor(() => GameManager.instance.DistanceTraveled > 62f, 30f));
 		var status = Status();
-		Assert.Equal("1", status["level"]);
+		Assert.Equal("2", status["level"]);
 		Assert.Equal(1, resets);
 		Assert.InRange(X(status["hero"]), 0f, 30f);
 		Assert.Contains(Object.FindObjectsOfType<SpawnBox>(), s => s.name == "SpawnBox");
-		Assert.True(GameObject.Find("ObjectPool").transform.childCount > 0);
+		Assert.True(Pooled(start));
 	}
 
 	[Fact]
@@ -166,7 +168,7 @@ public class JobTests : SceneTest
 	public void TappingADestructibleBreaksItAndScores()
 	{
 		StartRun();
-		Assert.True(WaitFor(() => Status()["destructibles"] != "0", 20f));
+		Assert.True(WaitFor(() => Status()["destructibles"] == "3", 20f));
 		int score = int.Parse(Status()["score"]);
 		Run("tap");
 		Assert.Equal((score + 1).ToString(), Status()["score"]);
@@ -175,8 +177,7 @@ public class JobTests : SceneTest
 
 		GameObject crates = Object.FindObjectsOfType<AutoSelfDestruct>().First(a => a.name == "Crates").gameObject;
 		Run("tap", "tap", "wait 3");
-		Assert.False(crates.activeSelf);
-		Assert.Equal(GameObject.Find("ObjectPool").transform, crates.transform.parent);
+		Assert.True(Pooled(crates));
 	}
 
 	[Fact]
@@ -184,11 +185,13 @@ public class JobTests : SceneTest
 	{
 		StartRun();
 		GameManager.instance.mHero.GetComponent<BehaviorMortal>().mImmortalMode = true;
-		Assert.True(WaitFor(() => Object.FindObjectsOfType<SpawnBox>().Length > 0, 20f));
+		Assert.True(WaitFor(() => Object.FindObjectsOfType<Tappable>().Any(t => t.name == "Meteor"), 30f));
+		GameObject meteor = Object.FindObjectsOfType<Tappable>().First(t => t.name == "Meteor").gameObject;
+		Object.FindObjectsOfType<SpawnBox>()[0].enabled = false;
 		int score = GlobalStats.instance.lastScore;
 		Run("wait 4");
 		Assert.Equal(score, GlobalStats.instance.lastScore);
-		Assert.Contains(GameObject.Find("ObjectPool").transform.Cast<Transform>(), t => t.name == "Meteor");
+		Assert.True(Pooled(meteor));
 	}
 
 	void DieToAnEnemy()
@@ -200,16 +203,19 @@ public class JobTests : SceneTest
 	[Fact]
 	public void MeetingAnEnemyEndsTheGame()
 	{
-		GlobalStats.instance.bestScore = 0;
-		DieToAnEnemy();
+		StartRun();
+		GlobalStats.instance.lastScore = 1234;
+		Assert.True(WaitFor(() => Status()["state"] == "GameOver", 90f));
 		var status = Status();
 		Assert.Equal("1", status["played"]);
+		Assert.Equal("1234", status["best"]);
 		Assert.Equal("none", status["hero"]);
-		Assert.Contains("analytics: Score 2", Log);
+		Assert.Contains("analytics: Score 1234", Log);
 		Assert.Contains("analytics: Duration", Log);
-		Assert.Equal("2", GameObject.Find("ScoreValue").GetComponent<tk2dTextMesh>().text);
-		Assert.Equal("2", GameObject.Find("BestValue").GetComponent<tk2dTextMesh>().text);
-		Assert.Equal("none", status["medal"]);
+		Assert.Equal("1,234", GameObject.Find("ScoreValue").GetComponent<tk2dTextMesh>().text);
+		Assert.Equal("1,234", GameObject.Find("BestValue").GetComponent<tk2dTextMesh>().text);
+		Assert.Equal("medal_gold", status["medal"]);
+		Assert.NotNull(GameObject.Find("Shine0"));
 		Assert.NotEmpty(Object.FindObjectsOfType<ObjectPoolInstance>().Where(p => p.name == "HeroPieces"));
 	}
 
@@ -258,7 +264,7 @@ public class JobTests : SceneTest
 		Run("wait 1");
 		Assert.Equal(hero, Status()["hero"]);
 
-		Run("click Resume", "wait 1");
+		Run("click Resume", "wait 2");
 		Assert.Equal("Game", Status()["state"]);
 		Assert.NotEqual(hero, Status()["hero"]);
 

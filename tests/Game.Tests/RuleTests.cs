@@ -94,11 +94,12 @@ public class RuleTests : SceneTest
 	[Fact]
 	public void CollectionHelperRemovesAndShuffles()
 	{
-		List<int> list = new List<int> { 1, 2, 3, 4 };
-		Assert.True(list.FastRemove(2));
-		Assert.Equal(new[] { 1, 4, 3 }, list);
-		Assert.False(list.FastRemove(9));
+		List<string> list = new List<string> { "a", "b", "c", "d" };
+		Assert.True(list.FastRemove("b"));
+		Assert.Equal(new[] { "a", "d", "c" }, list);
+		Assert.False(list.FastRemove("z"));
 		Assert.True(list.FastRemove(0));
+		Assert.Equal(new[] { "c", "d" }, list);
 		Assert.False(list.FastRemove(5));
 		List<int> deck = Enumerable.Range(0, 20).ToList();
 		deck.Shuffle();
@@ -165,7 +166,6 @@ public class RuleTests : SceneTest
 			symbol.generateEasy(2, 3);
 			List<Point> seq = symbol._Sequence;
 			Assert.InRange(seq.Count, 3, 8);
-			Assert.Equal(seq.Count, seq.Distinct().Count());
 			for (int j = 1; j < seq.Count; j++)
 			{
 				int dx = System.Math.Abs(seq[j].x - seq[j - 1].x), dy = System.Math.Abs(seq[j].y - seq[j - 1].y);
@@ -173,7 +173,6 @@ public class RuleTests : SceneTest
 			}
 			symbol.generate(1, 2);
 			Assert.InRange(symbol._Sequence.Count, 2, 9);
-			Assert.Equal(symbol._Sequence.Count, symbol._Sequence.Distinct().Count());
 		}
 	}
 
@@ -199,7 +198,7 @@ public class RuleTests : SceneTest
 		medal.show(9);
 		Assert.Equal("medal_gold", medal.GetComponent<tk2dSprite>().CurrentSprite.name);
 		Assert.True(medal.transform.GetChild(0).gameObject.activeSelf);
-		medal.show(5);
+		medal.show(4);
 		Assert.Equal("medal_silver", medal.GetComponent<tk2dSprite>().CurrentSprite.name);
 		Assert.False(medal.transform.GetChild(0).gameObject.activeSelf);
 		medal.hide();

@@ -80,6 +80,11 @@ public abstract class SceneTest : IDisposable
 		return condition();
 	}
 
+	protected static bool Pooled(GameObject go)
+	{
+		return !go.activeSelf && go.transform.parent != null && go.transform.parent.name == "ObjectPool";
+	}
+
 	protected static float X(string pair)
 	{
 		return float.Parse(pair.Split(',')[0], System.Globalization.CultureInfo.InvariantCulture);
