@@ -256,16 +256,7 @@ namespace UnityEngine
 
         internal Bounds bounds
         {
-            get
-            {
-                Transform t = transform;
-                Vector2 h = mSize * 0.5f;
-                Bounds b = new Bounds(t.TransformPoint(new Vector3(-h.x, -h.y, 0f)), Vector3.zero);
-                b.Encapsulate(t.TransformPoint(new Vector3(h.x, -h.y, 0f)));
-                b.Encapsulate(t.TransformPoint(new Vector3(-h.x, h.y, 0f)));
-                b.Encapsulate(t.TransformPoint(new Vector3(h.x, h.y, 0f)));
-                return b;
-            }
+            get { return Renderer.WorldBox(transform, Vector3.zero, mSize * 0.5f); }
         }
     }
 
