@@ -174,10 +174,13 @@ public class JobTests : SceneTest
 		Assert.Equal((score + 1).ToString(), Status()["score"]);
 		Assert.Equal(1, GameManager.instance.DestructibleDestroyed);
 		Assert.Contains("sound: crate_break", Log);
+		GameObject[] fx = Object.FindObjectsOfType<ObjectPoolInstance>().Where(p => p.name == "CrateFX").Select(p => p.gameObject).ToArray();
+		Assert.NotEmpty(fx);
 
 		GameObject crates = Object.FindObjectsOfType<AutoSelfDestruct>().First(a => a.name == "Crates").gameObject;
 		Run("tap", "tap", "wait 3");
 		Assert.True(Pooled(crates));
+		Assert.All(fx, f => Assert.True(Pooled(f)));
 	}
 
 	[Fact]
@@ -216,7 +219,7 @@ public class JobTests : SceneTest
 		Assert.Equal("1,234", GameObject.Find("BestValue").GetComponent<tk2dTextMesh>().text);
 		Assert.Equal("medal_gold", status["medal"]);
 		Assert.NotNull(GameObject.Find("Shine0"));
-		Assert.NotEmpty(Object.FindObjectsOfType<ObjectPoolInstance>().Where(p => p.name == "HeroPieces"));
+		Assert.Contains(Object.FindObjectsOfType<ObjectPoolInstance>(), p => p.name == "HeroPieces");
 	}
 
 	[Fact]
