@@ -174,13 +174,13 @@ public class JobTests : SceneTest
 		Assert.Equal((score + 1).ToString(), Status()["score"]);
 		Assert.Equal(1, GameManager.instance.DestructibleDestroyed);
 		Assert.Contains("sound: crate_break", Log);
-		GameObject[] fx = Object.FindObjectsOfType<ObjectPoolInstance>().Where(p => p.name == "CrateFX").Select(p => p.gameObject).ToArray();
-		Assert.NotEmpty(fx);
+		GameObject fx = Object.FindObjectsOfType<ObjectPoolInstance>().Single(p => p.name == "CrateFX").gameObject;
+		Run("wait 2");
+		Assert.True(Pooled(fx));
 
 		GameObject crates = Object.FindObjectsOfType<AutoSelfDestruct>().First(a => a.name == "Crates").gameObject;
 		Run("tap", "tap", "wait 3");
 		Assert.True(Pooled(crates));
-		Assert.All(fx, f => Assert.True(Pooled(f)));
 	}
 
 	[Fact]
