@@ -13,12 +13,12 @@ namespace DG.Tweening
 
 		public static Tweener ToAlpha(DOGetter<Color> getter, DOSetter<Color> setter, float endValue, float duration)
 		{
-			return new Tweener(null, () => new Vector3(getter().a, 0f, 0f), v =>
+			return Tweener.Float(null, () => getter().a, a =>
 			{
 				Color c = getter();
-				c.a = v.x;
+				c.a = a;
 				setter(c);
-			}, new Vector3(endValue, 0f, 0f), duration);
+			}, endValue, duration);
 		}
 	}
 
@@ -26,32 +26,32 @@ namespace DG.Tweening
 	{
 		public static Tweener DOMoveY(this Transform target, float endValue, float duration)
 		{
-			return new Tweener(target, () => new Vector3(target.position.y, 0f, 0f), v =>
+			return Tweener.Float(target, () => target.position.y, y =>
 			{
 				Vector3 p = target.position;
-				p.y = v.x;
+				p.y = y;
 				target.position = p;
-			}, new Vector3(endValue, 0f, 0f), duration);
+			}, endValue, duration);
 		}
 
 		public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
 		{
-			return new Tweener(target, () => new Vector3(target.localPosition.x, 0f, 0f), v =>
+			return Tweener.Float(target, () => target.localPosition.x, x =>
 			{
 				Vector3 p = target.localPosition;
-				p.x = v.x;
+				p.x = x;
 				target.localPosition = p;
-			}, new Vector3(endValue, 0f, 0f), duration);
+			}, endValue, duration);
 		}
 
 		public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
 		{
-			return new Tweener(target, () => new Vector3(target.localPosition.y, 0f, 0f), v =>
+			return Tweener.Float(target, () => target.localPosition.y, y =>
 			{
 				Vector3 p = target.localPosition;
-				p.y = v.x;
+				p.y = y;
 				target.localPosition = p;
-			}, new Vector3(endValue, 0f, 0f), duration);
+			}, endValue, duration);
 		}
 
 		public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
@@ -67,11 +67,11 @@ namespace DG.Tweening
 		// rotates about the local z axis (the only axis a 2D scene turns on)
 		public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
 		{
-			return Tweener.Angle(target, () =>
+			return Tweener.Float(target, () =>
 			{
 				Quaternion q = target.localRotation;
-				return new Vector3(0f, 0f, (float)(2.0 * System.Math.Atan2(q.z, q.w) * 180.0 / System.Math.PI));
-			}, v => target.localRotation = Quaternion.AngleAxis(v.z, Vector3.forward), endValue, duration);
+				return (float)(2.0 * System.Math.Atan2(q.z, q.w) * 180.0 / System.Math.PI);
+			}, z => target.localRotation = Quaternion.AngleAxis(z, Vector3.forward), endValue.z, duration);
 		}
 
 		public static Tweener DOLocalPath(this Transform target, Vector3[] path, float duration)

@@ -132,7 +132,6 @@ namespace DG.Tweening
 		Vector3 mValue;
 		Vector3 mStart;
 		Vector3 mEnd;
-		bool mIsAngle;
 		Vector3[] mPath;
 		float[] mPathLengths;
 
@@ -146,11 +145,9 @@ namespace DG.Tweening
 			Register();
 		}
 
-		internal static Tweener Angle(Transform target, Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue, float duration)
+		internal static Tweener Float(UnityEngine.Object target, Func<float> getter, Action<float> setter, float endValue, float duration)
 		{
-			Tweener t = new Tweener(target, getter, setter, endValue, duration);
-			t.mIsAngle = true;
-			return t;
+			return new Tweener(target, () => new Vector3(getter(), 0f, 0f), v => setter(v.x), new Vector3(endValue, 0f, 0f), duration);
 		}
 
 		internal static Tweener Path(Transform target, Func<Vector3> getter, Action<Vector3> setter, Vector3[] waypoints, float duration)
@@ -158,16 +155,6 @@ namespace DG.Tweening
 			Tweener t = new Tweener(target, getter, setter, Vector3.zero, duration);
 			t.mPath = waypoints;
 			return t;
-		}
-
-		static float ShortAngle(float from, float to)
-		{
-			float delta = (to - from) % 360f;
-			if (delta > 180f)
-				delta -= 360f;
-			else if (delta < -180f)
-				delta += 360f;
-			return from + delta;
 		}
 
 		internal override void Startup()
@@ -193,16 +180,12 @@ namespace DG.Tweening
 			{
 				mStart = isRelative ? current + mValue : mValue;
 				mEnd = current;
-				if (mIsAngle && !isRelative)
-					mStart = new Vector3(ShortAngle(mEnd.x, mStart.x), ShortAngle(mEnd.y, mStart.y), ShortAngle(mEnd.z, mStart.z));
 				mSetter(mStart);
 			}
 			else
 			{
 				mStart = current;
 				mEnd = isRelative ? current + mValue : mValue;
-				if (mIsAngle && !isRelative)
-					mEnd = new Vector3(ShortAngle(mStart.x, mEnd.x), ShortAngle(mStart.y, mEnd.y), ShortAngle(mStart.z, mEnd.z));
 			}
 		}
 

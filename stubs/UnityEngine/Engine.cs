@@ -31,7 +31,7 @@ namespace UnityEngine
 
             Type mType;
             Dictionary<string, Message> mByName = new Dictionary<string, Message>();
-            public Message Awake, OnEnable, OnDisable, Start, FixedUpdate, Update, LateUpdate, OnDestroy, OnApplicationPause;
+            public Message Awake, OnEnable, OnDisable, Start, FixedUpdate, Update, LateUpdate, OnApplicationPause;
 
             public Messages(Type type)
             {
@@ -43,7 +43,6 @@ namespace UnityEngine
                 FixedUpdate = Get("FixedUpdate");
                 Update = Get("Update");
                 LateUpdate = Get("LateUpdate");
-                OnDestroy = Get("OnDestroy");
                 OnApplicationPause = Get("OnApplicationPause");
             }
 
@@ -313,7 +312,6 @@ namespace UnityEngine
             {
                 MarkDestroying(go);
                 RefreshActive(go);
-                SendOnDestroy(go);
                 Transform t = go.mTransform;
                 if (t.mParent != null)
                 {
@@ -329,8 +327,6 @@ namespace UnityEngine
                 MonoBehaviour mb = c as MonoBehaviour;
                 if (mb != null)
                     StopCoroutines(mb, null);
-                if (c.mAwoken && c.messages.OnDestroy != null)
-                    Call(c, c.messages.OnDestroy, null);
                 c.mDestroyed = true;
                 c.mLive = false;
                 if (c.mGameObject != null)
@@ -343,17 +339,6 @@ namespace UnityEngine
             go.mDestroying = true;
             foreach (Transform child in go.mTransform.mChildren)
                 MarkDestroying(child.mGameObject);
-        }
-
-        static void SendOnDestroy(GameObject go)
-        {
-            foreach (Component c in go.mComponents.ToArray())
-            {
-                if (c.mAwoken && !c.mDestroyed && c.messages.OnDestroy != null)
-                    Call(c, c.messages.OnDestroy, null);
-            }
-            foreach (Transform child in go.mTransform.mChildren.ToArray())
-                SendOnDestroy(child.mGameObject);
         }
 
         static void MarkDestroyed(GameObject go)

@@ -12,7 +12,7 @@ namespace UnityEngine
         static int sNextId;
         static Dictionary<Type, FieldInfo[]> sSerializedFields = new Dictionary<Type, FieldInfo[]>();
 
-        int mInstanceId = ++sNextId;
+        internal int mInstanceId = ++sNextId;
         internal string mName;
         internal bool mDestroyed;
         internal bool mDestroying;

@@ -75,9 +75,9 @@ namespace UnityEngine
 
                     float dx = Mathf.Min(a.max.x, b.max.x) - Mathf.Max(a.min.x, b.min.x);
                     float dy = Mathf.Min(a.max.y, b.max.y) - Mathf.Max(a.min.y, b.min.y);
-                    long key = a.collider.Id < b.collider.Id
-                        ? ((long)a.collider.Id << 32) | (uint)b.collider.Id
-                        : ((long)b.collider.Id << 32) | (uint)a.collider.Id;
+                    int idA = a.collider.mInstanceId;
+                    int idB = b.collider.mInstanceId;
+                    long key = idA < idB ? ((long)idA << 32) | (uint)idB : ((long)idB << 32) | (uint)idA;
 
                     if (a.collider.isTrigger || b.collider.isTrigger)
                     {
@@ -220,22 +220,8 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        static int sNextId;
-
         public bool isTrigger;
         public PhysicsMaterial2D sharedMaterial;
-
-        int mId;
-
-        internal int Id
-        {
-            get
-            {
-                if (mId == 0)
-                    mId = ++sNextId;
-                return mId;
-            }
-        }
 
         internal Rigidbody2D attachedRigidbody
         {
