@@ -145,7 +145,6 @@ namespace UnityEngine
             sCoroutines.Clear();
             sPendingDestroy.Clear();
             Time.Reset();
-            Random.InitState(0);
             if (Resetting != null)
                 Resetting();
         }

@@ -86,11 +86,6 @@ namespace UnityEngine
             return mChildren.ToArray().GetEnumerator();
         }
 
-        public Transform Find(string name)
-        {
-            return mChildren.Find(c => c.name == name);
-        }
-
         public void Translate(Vector3 translation)
         {
             position += rotation * translation;

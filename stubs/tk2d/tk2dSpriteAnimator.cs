@@ -11,7 +11,7 @@ public class tk2dSpriteAnimationFrame
 [Serializable]
 public class tk2dSpriteAnimationClip
 {
-	public enum WrapMode { Loop, LoopSection, Once, PingPong, RandomFrame, RandomLoop, Single }
+	public enum WrapMode { Loop, Once }
 
 	public string name;
 	public float fps = 30f;

@@ -16,6 +16,7 @@ public abstract class SceneTest : IDisposable
 	{
 		Application.persistentDataPath = mDataPath;
 		Console.SetOut(mLog);
+		UnityEngine.Random.InitState(0);
 		mScene = GameScene.Build();
 	}
 
@@ -33,6 +34,7 @@ public abstract class SceneTest : IDisposable
 
 	protected void Relaunch()
 	{
+		UnityEngine.Random.InitState(0);
 		mScene = GameScene.Build();
 	}
 
