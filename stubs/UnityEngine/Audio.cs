@@ -32,9 +32,9 @@ namespace UnityEngine
         bool mPlaying;
         float mTime;
 
-        public float time
+        public bool isPlaying
         {
-            get { return mTime; }
+            get { return mPlaying; }
         }
 
         public void Play()
@@ -71,7 +71,7 @@ namespace UnityEngine
                 }
                 else
                 {
-                    mTime = length;
+                    mTime = 0f;
                     mPlaying = false;
                 }
             }

@@ -35,6 +35,10 @@ namespace UnityEngine
             mHeight = height;
         }
 
+        public int width { get { return mWidth; } }
+
+        public int height { get { return mHeight; } }
+
         public void ReadPixels(Rect source, int destX, int destY)
         {
         }

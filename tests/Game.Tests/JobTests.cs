@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ChartboostSDK;
@@ -188,6 +189,24 @@ public class JobTests : SceneTest
 	{
 		StartRun();
 		GameManager.instance.mHero.GetComponent<BehaviorMortal>().mImmortalMode = true;
+		List<Vector2> spawns = new List<Vector2>();
+		GameObject[] flying = new GameObject[0];
+		for (int i = 0; i < 60 * 40 && spawns.Count < 8; i++)
+		{
+			Run("wait 0.02");
+			GameObject[] meteors = Object.FindObjectsOfType<Tappable>().Where(t => t.name == "Meteor").Select(t => t.gameObject).ToArray();
+			foreach (GameObject m in meteors.Except(flying))
+			{
+				SpawnBox box = Object.FindObjectsOfType<SpawnBox>().OrderBy(b => Mathf.Abs(b.transform.position.x - m.transform.position.x)).First();
+				Vector3 offset = m.transform.position - box.transform.position - (Vector3)box.mRect.position;
+				spawns.Add(new Vector2(offset.x / box.mRect.width, offset.y / box.mRect.height));
+			}
+			flying = meteors;
+		}
+		Assert.Equal(8, spawns.Count);
+		Assert.All(spawns, o => Assert.True(Mathf.Abs(o.x) <= 0.5f && Mathf.Abs(o.y) <= 0.5f));
+		Assert.Contains(spawns, o => o.x < -0.1f);
+		Assert.Contains(spawns, o => Mathf.Abs(o.y) > 0.25f);
 		Assert.True(WaitFor(() => Object.FindObjectsOfType<Tappable>().Any(t => t.name == "Meteor"), 30f));
 		GameObject meteor = Object.FindObjectsOfType<Tappable>().First(t => t.name == "Meteor").gameObject;
 		Object.FindObjectsOfType<SpawnBox>()[0].enabled = false;
@@ -223,11 +242,15 @@ public class JobTests : SceneTest
 	}
 
 	[Fact]
-	public void AnImmortalHeroRunsOnPastEnemies()
+	public void AnImmortalHeroIsNeitherKilledNorPushedByEnemies()
 	{
 		StartRun();
-		GameManager.instance.mHero.GetComponent<BehaviorMortal>().mImmortalMode = true;
-		Run("wait 40");
+		Movable hero = GameManager.instance.mHero;
+		hero.GetComponent<BehaviorMortal>().mImmortalMode = true;
+		Assert.True(WaitFor(() => hero.IsWalled, 40f));
+		float x = hero.transform.position.x;
+		Run("wait 3");
+		Assert.Equal(x, hero.transform.position.x, 2);
 		Assert.Equal("Game", Status()["state"]);
 		Assert.NotEqual("none", Status()["hero"]);
 	}

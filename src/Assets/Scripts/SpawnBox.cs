@@ -47,8 +47,8 @@ public class SpawnBox : MonoBehaviour
 			GameObject obj = ObjectPool.instance.GetObjectForType(mSpawnPrefab, mPlatformManagerTransform, false, false);
 			Transform objTransform = obj.transform;
 			Vector3 spawnPos = mTransform.position + (Vector3) mRect.position;
-			spawnPos.x += Random.Range(0f, mRect.width) * 0.5f - 0.5f;
-			spawnPos.y += Random.Range(0f, mRect.height) * 0.5f - 0.5f;
+			spawnPos.x += Random.Range(-0.5f, 0.5f) * mRect.width;
+			spawnPos.y += Random.Range(-0.5f, 0.5f) * mRect.height;
 			objTransform.position = spawnPos;
 			objTransform.rotation = Quaternion.AngleAxis(Random.Range(-180f, 180f), Vector3.forward);
 			objTransform.localScale = Vector3.one * Random.Range(mMinScale, mMaxScale);

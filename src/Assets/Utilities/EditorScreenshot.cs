@@ -20,7 +20,7 @@ public class EditorScreenshot : MonoBehaviour
         int width = mWidth;
         int height = (int)((float)Screen.height / Screen.width * width);
 
-        if (mScreenShotCache == null)
+        if (mScreenShotCache == null || mScreenShotCache.width != width || mScreenShotCache.height != height)
         {
             mScreenShotCache = new Texture2D(width, height, TextureFormat.RGB24, false);
         }

@@ -74,7 +74,7 @@ public class BehaviorMove : BehaviorBase
         // Essentially this fixes the entity to lies flat against the x-axis
         // Otherwise, the entity will accelerate against the wall resulting in an
         // unrealistic pose
-        if ( target.IsWalled && ( Vector2.Dot(target.WallNormal, accelerationDir) < 0.7f ) )
+        if ( target.IsWalled && ( Vector2.Dot(target.WallNormal, accelerationDir) * (mMoveRight ? 1f : -1f) < 0.7f ) )
         {
             return;
         }

@@ -34,6 +34,7 @@ public class ObjectPoolInstance : MonoBehaviour {
 	void OnEnable()
 	{
 		mActiveSystemCount = 0;
+		mSpriteAnimationDone = mParticleSystemDone = mAudioSourceDone = true;
 		mDurationCountdown = MinDuration;
 		
 		if(mSpriteAnimation)
@@ -121,7 +122,7 @@ public class ObjectPoolInstance : MonoBehaviour {
 		}
 		
 		if( !mAudioSourceDone 
-		&&	mAudioSource.time >= mAudioSource.clip.length )
+		&&	!mAudioSource.isPlaying )
 		{
 			mActiveSystemCount--;
 			mAudioSourceDone = true;
