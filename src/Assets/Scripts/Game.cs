@@ -24,25 +24,25 @@ public class Game : State
 
 	void Awake()
 	{
-		Tweener psuhContActTweenFwd = mSwipeInput.DOLocalMoveY(mSwipeInputStart, mDuration).SetEase(mEaseInMode).From(true);
-		Tweener psuhContActTweenBwd = mSwipeInput.DOLocalMoveY(mSwipeInputStart, mDuration).SetEase(mEaseOutMode).SetRelative();
+		Tweener swipeInputTweenFwd = mSwipeInput.DOLocalMoveY(mSwipeInputStart, mDuration).SetEase(mEaseInMode).From(true);
+		Tweener swipeInputTweenBwd = mSwipeInput.DOLocalMoveY(mSwipeInputStart, mDuration).SetEase(mEaseOutMode).SetRelative();
 		
-		Tweener psuhPasTweenFwd = mScore.DOLocalMoveY(mScoreStart, mDuration).SetEase(mEaseInMode).From(true);
-		Tweener psuhPasTweenBwd = mScore.DOLocalMoveY(mScoreStart, mDuration).SetEase(mEaseOutMode).SetRelative();
+		Tweener scoreTweenFwd = mScore.DOLocalMoveY(mScoreStart, mDuration).SetEase(mEaseInMode).From(true);
+		Tweener scoreTweenBwd = mScore.DOLocalMoveY(mScoreStart, mDuration).SetEase(mEaseOutMode).SetRelative();
 		
-		Tweener psuhTweenFwd = mPauseButton.DOLocalMoveY(mPauseStart, mDuration).SetEase(mEaseInMode).From(true);
-		Tweener psuhTweenBwd = mPauseButton.DOLocalMoveY(mPauseStart, mDuration).SetEase(mEaseOutMode).SetRelative();
+		Tweener pauseTweenFwd = mPauseButton.DOLocalMoveY(mPauseStart, mDuration).SetEase(mEaseInMode).From(true);
+		Tweener pauseTweenBwd = mPauseButton.DOLocalMoveY(mPauseStart, mDuration).SetEase(mEaseOutMode).SetRelative();
 
 		mSlideInSequence = DOTween.Sequence();
-		mSlideInSequence.Insert(0, psuhContActTweenFwd);
-		mSlideInSequence.Insert(0, psuhTweenFwd);
-		mSlideInSequence.Insert(0, psuhPasTweenFwd);
+		mSlideInSequence.Insert(0, swipeInputTweenFwd);
+		mSlideInSequence.Insert(0, pauseTweenFwd);
+		mSlideInSequence.Insert(0, scoreTweenFwd);
 		mSlideInSequence.SetAutoKill(false).Pause().SetUpdate(true);
 		
 		mSlideOutSequence = DOTween.Sequence();
-		mSlideOutSequence.Insert(0, psuhContActTweenBwd);
-		mSlideOutSequence.Insert(0, psuhTweenBwd);
-		mSlideOutSequence.Insert(0, psuhPasTweenBwd);
+		mSlideOutSequence.Insert(0, swipeInputTweenBwd);
+		mSlideOutSequence.Insert(0, pauseTweenBwd);
+		mSlideOutSequence.Insert(0, scoreTweenBwd);
 		mSlideOutSequence.SetAutoKill(false).Pause().SetUpdate(true);
 	}
 	
