@@ -47,7 +47,7 @@ public class GameOverMenu : State
 		float yTop = topRight.y + mTopSlideInStart;
 		float yBottom = bottomLeft.y + mBottomSlideInStart;
 
-		Tweener fadeTweenFwd = TweenSettingsExtensions.From(DOTween.ToAlpha(() => mFadeBg.color, x => mFadeBg.color = x, 0f, mDuration));
+		Tweener fadeTweenFwd = DOTween.ToAlpha(() => mFadeBg.color, x => mFadeBg.color = x, 0f, mDuration).From();
 		Tweener fadeTweenBwd = DOTween.ToAlpha(() => mFadeBg.color, x => mFadeBg.color = x, 0f, mDuration);
 		
 		Tweener panelTweenFwd = mPanel.DOLocalMoveY(yBottom, mDuration).SetEase(mEaseInMode).From();
