@@ -22,7 +22,7 @@ public class BehaviorMortal : MonoBehaviour
 
     protected virtual void Awake()
     {
-        mMovable = base.GetComponent< Movable >();
+        mMovable = GetComponent< Movable >();
     }
 
     /// <summary>
@@ -38,7 +38,7 @@ public class BehaviorMortal : MonoBehaviour
             GameObject objNew = ObjectPool.instance.GetObjectForType(mDeadPrefab, selfTransform.parent, true, false);
             Transform t = objNew.transform;
             t.localPosition = selfTransform.localPosition;
-            PrefabHelper.CopyState(t, mDeadPrefab.transform, 1u);
+            PrefabHelper.CopyState(t, mDeadPrefab.transform, PrefabState.POSE);
 
             // push them in the projectile direction
             Rigidbody2D[] rigidbodyList = objNew.GetComponentsInChildren< Rigidbody2D >();
