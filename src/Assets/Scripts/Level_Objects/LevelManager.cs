@@ -70,11 +70,9 @@ public class LevelManager : MonoBehaviour {
 
 		} else {
 
-			int newIndex;
 			do{
-				newIndex = Random.Range(0, set.Count);
-				index = newIndex;
-			} while (newIndex == mLastSequenceIndex);
+				index = Random.Range(0, set.Count);
+			} while (index == mLastSequenceIndex);
 
 		}
 
