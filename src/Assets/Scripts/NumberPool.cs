@@ -13,7 +13,7 @@ public class NumberPool
 		{
 			int lLastNumberIndex = lPoolSize - 1;
 			int lNumber = mPool[lLastNumberIndex];
-			mPool.RemoveAt(lPoolSize - 1);
+			mPool.RemoveAt(lLastNumberIndex);
 			
 			return lNumber;
 		}
