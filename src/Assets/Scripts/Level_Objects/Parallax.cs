@@ -146,10 +146,10 @@ public class Parallax : MonoBehaviour
         // record the initial position of the camera
         mLastPosition = mCameraTransform.localPosition;
 
-        PlatformManager.instance.EvtOnResetPosition += onOnResetPosition;
+        PlatformManager.instance.EvtOnResetPosition += onResetPosition;
     }
 
-    private void onOnResetPosition(float offset)
+    private void onResetPosition(float offset)
     {
         // record the initial position of the camera
         mLastPosition = mCameraTransform.localPosition;
