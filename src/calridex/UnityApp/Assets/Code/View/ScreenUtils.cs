@@ -18,11 +18,11 @@ public class ScreenUtils
 		} 
 	}
 	
-	public static float GameHeight	{ get	{   return sGameHeight  == 0 ? (float)Screen.height : sGameHeight; } }
-	public static float GameWidth	{ get	{   return sGameWidth   == 0 ? (float)Screen.width  : sGameWidth;  } }
+	public static float GameHeight	{ get	{   return sGameHeight  == 0 ? Screen.height : sGameHeight; } }
+	public static float GameWidth	{ get	{   return sGameWidth   == 0 ? Screen.width  : sGameWidth;  } }
 	
 	// return 1 if no downscale
-	public static float DownScaleRatio	{ get	{   return sDownScaleRatio == 0 ? (float)1  : sDownScaleRatio;  } }
+	public static float DownScaleRatio	{ get	{   return sDownScaleRatio == 0 ? 1f  : sDownScaleRatio;  } }
 
 	public static float DPI	{ get 
 		{
